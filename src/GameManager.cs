@@ -48,12 +48,14 @@ public class GameManager : MonoBehaviour
     public static event BellRang OnBellRang;
 
     /// <summary>
-    /// Static fields survive scene reloads, so the start and end flags are reset on every load.
+    /// Static fields survive scene reloads, so the start, end and pause flags are reset on every
+    /// load.
     /// </summary>
     void Awake()
     {
         hasGameStarted = false;
         hasGameEnded = false;
+        isPaused = false;
         Instance = this;
     }
 
@@ -168,11 +170,15 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The final score comes from the static Score.score. Clearing hasGameStarted lets a later
-    /// UnPauseGame start a new round.
+    /// UnPauseGame start a new round. A score above the best is saved as the new best.
     /// </summary>
     public void GameOver()
     {
         float finalScore = Score.score;
+        if (Score.score > GetBestScore())
+        {
+            PlayerPrefs.SetInt(prefHighScoreName, Score.score);
+        }
         UIManager.Instance.ShowGameOver(finalScore);
         hasGameStarted = false;
 

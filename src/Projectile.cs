@@ -88,7 +88,7 @@ public class Projectile : MonoBehaviour {
 	    	tempSlowdown = 0.2f;
 				
             this.velocity.y -= this.gravity * Time.deltaTime * tempSlowdown;
-            this.transform.Translate(velocity * Time.deltaTime * tempSlowdown, Space.Self);
+            this.transform.Translate(velocity * Time.deltaTime * tempSlowdown, Space.World);
             this.transform.Rotate(this.randomRotation * 5f);
 			
 			// This is a squared distance, so 25 means within 5 units. Inside that range the
