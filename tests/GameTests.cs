@@ -325,7 +325,10 @@ public class GameTests
         Program.Do("menu");
         Assert.Equal(XPSettings.sceneMenuMain, Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
-        Play.Open("Time Attack");
+        Program.Do("play");
+        Program.Do("start");
+        Program.Do("kick 0 200");
+        Assert.False(Play.Ball.GetComponent<Rigidbody>().isKinematic);
         Program.Do("quit");
         Assert.True(Engine.quit);
         Engine.quit = false;
