@@ -121,7 +121,7 @@ namespace UnityEngine
     }
 
     public enum Space { World, Self }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Repeat }
 
     public static class Debug
     {
@@ -340,8 +340,8 @@ namespace UnityEngine
     /// <summary>An axis-aligned box: the transform's rotation is not applied.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center, size = Vector3.one;
-        public override Bounds bounds => new Bounds(transform.position + Vector3.Scale(center, transform.localScale), Vector3.Scale(size, transform.localScale));
+        public Vector3 size = Vector3.one;
+        public override Bounds bounds => new Bounds(transform.position, Vector3.Scale(size, transform.localScale));
     }
 
     public struct RaycastHit
