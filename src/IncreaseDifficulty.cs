@@ -88,6 +88,7 @@ public class IncreaseDifficulty : MonoBehaviour
         }
         windLabel.text = "Wind : " + x.ToString("F2") + "m/s";
         Physics.gravity = new Vector3(x, Physics.gravity.y, Physics.gravity.z);
+        StopCoroutine("BlinkImage");
 
         if (x > 0)
         {

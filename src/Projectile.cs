@@ -85,7 +85,6 @@ public class Projectile : MonoBehaviour {
             {
                 tempSlowdown = 1 / this.slowDownMultiplier;
             }
-	    	tempSlowdown = 0.2f;
 				
             this.velocity.y -= this.gravity * Time.deltaTime * tempSlowdown;
             this.transform.Translate(velocity * Time.deltaTime * tempSlowdown, Space.World);

@@ -80,7 +80,10 @@ public class ProjectileLauncher : MonoBehaviour {
         previousFramePlayerPosition = player.transform.position;
         previousPlayerPositionForSpeedCheck = player.transform.position;
         if(targetType == TargetType.Static)
+        {
             StartCoroutine("ShootProjectiles");
+            shouldStartCoroutine = false;
+        }
     }
 
     int frameCount = 0;
@@ -162,7 +165,7 @@ public class ProjectileLauncher : MonoBehaviour {
 
 		    			Vector3 playerVelocity = playerPosition - previousFramePlayerPosition;
 		    			previousFramePlayerPosition = playerPosition;
-		    			Vector3 perpendicularVector = new Vector3 (-playerVelocity.z, playerVelocity.x, playerVelocity.y);
+		    			Vector3 perpendicularVector = new Vector3 (-playerVelocity.z, 0, playerVelocity.x);
 		    			float random = UnityEngine.Random.Range (-playerMovementRadius / 2, playerMovementRadius / 2);
 		
 						if (playerVelocity != Vector3.zero)
@@ -192,9 +195,9 @@ public class ProjectileLauncher : MonoBehaviour {
 
 		    		randomTargetPoint.y = ProjectileLauncherHelper.SampleLayerHeight (randomTargetPoint, (int)terrainLayerMask);
 
-					// A height of 0 or below counts as no terrain, so the shot is skipped without
-					// waiting.
-					if ( randomTargetPoint.y <= 0) continue;
+					// A height of 0 or below counts as no terrain, so the shot is skipped after a
+					// single frame.
+					if ( randomTargetPoint.y <= 0) { yield return null; continue; }
 					
 					Vector3 direction = randomTargetPoint - transform.position;
 					float flightDistance = direction.magnitude;

@@ -27,7 +27,7 @@ public class SpinRugbyBall : MonoBehaviour
         // torque is not clipped.
         _ball.maxAngularVelocity = 100;
         _ball.AddRelativeTorque(Vector3.left * 100);
-        if (UnityEngine.Random.Range(0, 5) > 4)
+        if (UnityEngine.Random.Range(0, 6) > 4)
         {
             _ball.AddRelativeTorque(Vector3.back * 70);
         }

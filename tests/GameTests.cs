@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using TextFx.LegacyContent;
 using UnityEngine;
 using UnityEngine.UI;
@@ -219,6 +220,7 @@ public class GameTests
         bool cheered = false;
         var labelDue = new Queue<(int frame, int score)>();
         var balls = new Dictionary<Projectile, Vector3>();
+        var fired = new Dictionary<Projectile, int>();
         var shadows = new Dictionary<GameObject, (Vector3 at, float alpha)>();
         for (int frame = 0; frame < 30 * 30; frame++)
         {
@@ -239,14 +241,34 @@ public class GameTests
             var nowShadows = Engine.All<Renderer>().Select(r => r.gameObject).Where(g => g.name == "PlanePrefab(Clone)").ToList();
             var goneShadows = shadows.Keys.Except(nowShadows).ToList();
             var goneBalls = balls.Keys.Except(nowBalls).ToList();
+            // One emission loop: a ball, then 6 to 9 s until the next.
+            foreach (Projectile ball in nowBalls.Except(balls.Keys))
+            {
+                Assert.True(fired.Count == 0 || frame - fired.Values.Max() >= 6 * 30);
+                fired[ball] = frame;
+            }
             Assert.Equal(goneBalls.Count, goneShadows.Count);
             foreach (Projectile ball in goneBalls)
+            {
+                // The 40 m flight takes about 0.4 s at full speed, slowed down only at its end.
+                Assert.InRange(frame - fired[ball], 10, 20);
                 Assert.Contains(goneShadows, s => (balls[ball] - shadows[s].at).magnitude < 5 && shadows[s].alpha > 0.5f);
+            }
             landed += goneBalls.Count;
             balls = nowBalls.ToDictionary(b => b, b => b.transform.position);
             shadows = nowShadows.ToDictionary(g => g, g => (g.transform.position, g.GetComponent<Renderer>().material.color.a));
         }
         Assert.True(landed >= 3 && scored >= 2 && cheered);
+
+        // Shooting without a break and with no terrain under the targets, each shot is skipped
+        // and the frames go on.
+        Play.Open("VS");
+        Program.Do("start");
+        var launcher = Engine.All<ProjectileLauncher>()[0];
+        launcher.emissionType = ProjectileEmissionType.EmitContinuously;
+        launcher.terrainLayerMask = 0;
+        Assert.True(Task.Run(() => Program.Run(1)).Wait(5000));
+        Assert.Empty(Engine.All<Projectile>());
     }
 
     [Fact]
