@@ -56,9 +56,9 @@ public class Projectile : MonoBehaviour {
 		planeSize = GetComponent<Renderer> ().bounds.size.y * 2;
 		// Start runs after SetParameters, which is called right after Instantiate, so targetPoint
 		// is already set here. The 0.1 lift keeps the shadow just above the ground.
-		shadowPlane = Instantiate (shadowPlanePrefab, new Vector3 (targetPoint.x, targetPoint.y + 0.1f, targetPoint.z), Quaternion.identity) as GameObject;
-        terrainNormal = ProjectileLauncherHelper.SampleLayerNormal(targetPoint, (int)this.terrainLayerMask);
-        shadowPlane.gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, terrainNormal);
+		shadowPlane = Instantiate (shadowPlanePrefab, new Vector3 (targetPoint.x, targetPoint.y + 0.1f, targetPoint.z), Quaternion.identity);
+        terrainNormal = ProjectileLauncherHelper.SampleLayerNormal(targetPoint, this.terrainLayerMask);
+        shadowPlane.transform.rotation = Quaternion.FromToRotation(Vector3.up, terrainNormal);
 		shadowPlane.transform.parent = transform.parent;
 		planeMaterial = shadowPlane.GetComponent<Renderer> ().material;
 		planeMaterial.SetColor ("_Color", new Color (0, 0, 0, initialAlpha));

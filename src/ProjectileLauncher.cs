@@ -193,7 +193,7 @@ public class ProjectileLauncher : MonoBehaviour {
 							randomTargetPoint = playerPosition + randomDirection * targetRadius;
 		    		}
 
-		    		randomTargetPoint.y = ProjectileLauncherHelper.SampleLayerHeight (randomTargetPoint, (int)terrainLayerMask);
+		    		randomTargetPoint.y = ProjectileLauncherHelper.SampleLayerHeight (randomTargetPoint, terrainLayerMask);
 
 					// A height of 0 or below counts as no terrain, so the shot is skipped after a
 					// single frame.
@@ -267,7 +267,7 @@ public class ProjectileLauncher : MonoBehaviour {
 		    		oldAngle = currentAngle;
 						}
 		
-		    		GameObject projectile = Instantiate(projectilePrefab, new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z), Quaternion.identity) as GameObject;
+		    		GameObject projectile = Instantiate(projectilePrefab, this.transform.position, Quaternion.identity);
 		   			projectile.transform.localScale *= scaleMultiplier;
 		
 		   			// With factor 0.15 and fTime 2 the slow-down window is 0.3 s.
@@ -275,9 +275,9 @@ public class ProjectileLauncher : MonoBehaviour {
 		
 		    		Projectile tempProjectile = projectile.GetComponent<Projectile>();
 		    		tempProjectile.SetParameters(terrainLayerMask, gravity, initialFlightVelocity, player, randomTargetPoint, fTime, slowDownMultiplier, slowDownInSeconds);
-		    		GameObject ps = Instantiate(cannonShotPS, transform.position, Quaternion.identity) as GameObject;
-		    		ps.gameObject.transform.parent = this.gameObject.transform;
-		    		ps.gameObject.transform.rotation = transform.rotation;
+		    		GameObject ps = Instantiate(cannonShotPS, transform.position, Quaternion.identity);
+		    		ps.transform.parent = this.transform;
+		    		ps.transform.rotation = transform.rotation;
 		
 		    		xOffset += 10;
 

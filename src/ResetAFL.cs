@@ -8,13 +8,13 @@ public class ResetAFL : MonoBehaviour
     {
         // Subscribed in Start and removed in OnDestroy, so the handlers stay attached while the
         // object is disabled.
-        GoalDetermine.EventFinishShoot += new GoalEvent(OnShootFinished);
+        GoalDetermine.EventFinishShoot += OnShootFinished;
         Shoot.EventShoot += eventShoot;
     }
 
     void OnDestroy()
     {
-        GoalDetermine.EventFinishShoot -= new GoalEvent(OnShootFinished);
+        GoalDetermine.EventFinishShoot -= OnShootFinished;
         Shoot.EventShoot -= eventShoot;
     }
 

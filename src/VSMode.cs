@@ -30,7 +30,7 @@ public class VSMode : MonoBehaviour
             cpuScored(2);
             return aiHit[UnityEngine.Random.Range(0, aiHit.Length)];
         }
-        else if (this.gameObject.transform.parent.transform.position.x < -1.5f)
+        else if (this.transform.parent.position.x < -1.5f)
         {
             return aiMissLeft[UnityEngine.Random.Range(0, aiMissLeft.Length)];
         }

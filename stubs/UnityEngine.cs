@@ -210,7 +210,7 @@ namespace UnityEngine
     {
         public string name;
         internal bool destroyed;
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone((GameObject)original, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original, position, rotation);
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) { if (obj != null) Engine.toDestroy.Add(obj); }
     }
