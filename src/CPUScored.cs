@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Delegete that handles the player n cpu emoji booster score increases
+/// Delegate raised when the computer scores, with its points
 /// </summary>
 /// <param name="points"></param>
 public delegate void CPUScored(int points);
 
 /// <summary>
-/// Delegete that handles all score streaks
+/// Delegate that handles all score streaks
 /// </summary>
 /// <param name="streakOn"></param>
 public delegate void ScoreStreak(bool streakOn);

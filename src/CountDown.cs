@@ -36,10 +36,10 @@ public class CountDown : MonoBehaviour {
 	
 	public void StartCount() {
 		count = 60f;
-		InvokeRepeating("IPhoneUpdate", 1F, 1F);
+		InvokeRepeating("CountDownTick", 1F, 1F);
 	}
 	
-	void IPhoneUpdate() {
+	void CountDownTick() {
 		// Counts down from 60 in whole seconds, so the exact float comparison with 0 holds. Game
 		// over follows one second after the buzzer.
 		if ((count = count - 1F) == 0F) {
@@ -49,7 +49,7 @@ public class CountDown : MonoBehaviour {
 				StartCoroutine("GameOver");
 			}
 
-			CancelInvoke("IPhoneUpdate");
+			CancelInvoke("CountDownTick");
 		}
 		if(!hasPlayedBuzzer)
 			textMesh.text = "TIME : " + count.ToString(); 

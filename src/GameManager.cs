@@ -86,20 +86,20 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The mode is picked by matching XPSettings.currentBike against "Time Attack", "Sudden Death"
+    /// The mode is picked by matching XPSettings.currentGameMode against "Time Attack", "Sudden Death"
     /// or "VS". Any other value keeps the mode set in the inspector.
     /// </summary>
     public void SetGameType()
     {
-        if (XPSettings.currentBike == "Time Attack")
+        if (XPSettings.currentGameMode == "Time Attack")
         {
             gameMode = GameMode.timeAttack;
         }
-        else if (XPSettings.currentBike == "Sudden Death")
+        else if (XPSettings.currentGameMode == "Sudden Death")
         {
             gameMode = GameMode.suddenDeath;
         }
-        else if (XPSettings.currentBike == "VS")
+        else if (XPSettings.currentGameMode == "VS")
         {
             gameMode = GameMode.vs;
         }

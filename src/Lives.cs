@@ -107,12 +107,12 @@ public class Lives : MonoBehaviour
         StartCoroutine(TurnOffAfterTween(lifeObj.transform, tween, y));
     }
 
-    IEnumerator TurnOffAfterTween(Transform t, Tween tween, float orginalYPosition)
+    IEnumerator TurnOffAfterTween(Transform t, Tween tween, float originalYPosition)
     {
         yield return tween.WaitForCompletion();
         t.gameObject.SetActive(false);
         Vector3 newPos = t.position;
-        newPos.y = orginalYPosition;
+        newPos.y = originalYPosition;
         t.position = newPos;
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The mode menu. Each item holds a LevelStats whose itemName is the mode that GameManager reads
-/// from XPSettings.currentBike.
+/// from XPSettings.currentGameMode.
 /// </summary>
 public class MenuScript : MonoBehaviour
 {
@@ -30,7 +30,7 @@ public class MenuScript : MonoBehaviour
     /// </summary>
     public void Play()
     {
-        XPSettings.currentBike = currentCar.GetComponent<LevelStats>().itemName;
+        XPSettings.currentGameMode = currentCar.GetComponent<LevelStats>().itemName;
         XPSettings.CurrentLevelToLoad = XPSettings.sceneGame;
         Application.LoadLevel(XPSettings.sceneLoader);
     }

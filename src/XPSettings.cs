@@ -13,7 +13,7 @@ public class XPSettings : MonoBehaviour
     /// Holds the mode name read by GameManager.SetGameType. This default matches no mode, so the
     /// inspector mode stays.
     /// </summary>
-    public static string currentBike = "LFUEGO 9000";
+    public static string currentGameMode = "LFUEGO 9000";
     public static float engineTorque = 2200;
     public static float topSpeed = 201f;
     public static float accelBoost = 500;

@@ -14,7 +14,7 @@ static class Play
         Program.realTime = false;
         Scenes.gameType = type;
         Scenes.Register();
-        XPSettings.currentBike = mode;
+        XPSettings.currentGameMode = mode;
         Application.LoadLevel(XPSettings.sceneGame);
         Program.Run(0.2f);
     }
